@@ -1,0 +1,95 @@
+using UnityEngine;
+
+/// <summary>
+/// Each frame the block shows its left or right piece only when nothing sits on top of it and
+/// another block touches that side.
+/// </summary>
+public class Block : MonoBehaviour
+{
+    public GameObject m_LeftDetection;
+    public GameObject m_RightDetection;
+    public GameObject m_Top;
+    public GameObject m_Left;
+    public GameObject m_Right;
+
+    private float m_Radius = .02f;
+    
+    [SerializeField] private bool isLeft;
+    [SerializeField] private bool isRight;
+    [SerializeField] private bool isTop;
+
+    [SerializeField] private LayerMask m_BlockLayer;
+
+    private void Awake()
+    {
+        m_Left.SetActive(false);
+        m_Right.SetActive(false);
+        isLeft = false;
+        isRight = false;
+    }
+
+    private void FixedUpdate()
+    {
+        // Own collider is ignored, so any other block overlapping the top point counts as covered.
+        Collider2D[] collides = Physics2D.OverlapCircleAll(m_Top.transform.position, m_Radius, m_BlockLayer);
+        isTop = true;
+        for (int i = 0; i < collides.Length; i++)
+        {
+            if (collides[i].gameObject != gameObject)
+            {
+                isTop = false;
+            }
+        }
+
+        collides = Physics2D.OverlapCircleAll(m_LeftDetection.transform.position, m_Radius, m_BlockLayer);
+        // Each hit overwrites isLeft, so the last collider found decides; with no hits the
+        // previous value stays.
+        for (int i = 0; i < collides.Length; i++)
+        {
+            if (collides[i].gameObject != gameObject && isTop)
+            {
+                isLeft = true;
+            }
+            else
+            {
+                isLeft = false;
+            }
+        }
+
+        collides = Physics2D.OverlapCircleAll(m_RightDetection.transform.position, m_Radius, m_BlockLayer);
+        for (int i = 0; i < collides.Length; i++)
+        {
+            if (collides[i].gameObject != gameObject && isTop)
+            {
+                isRight = true;
+            }
+            else
+            {
+                isRight = false;
+            }
+        }
+    }
+
+    private void Update()
+    {
+        if (isLeft)
+        {
+            // Physics runs in FixedUpdate and visuals in Update, so the pieces can lag a physics
+            // step behind.
+            m_Left.SetActive(true);
+        }
+        else
+        {
+            m_Left.SetActive(false);
+        }
+        
+        if (isRight)
+        {
+            m_Right.SetActive(true);
+        }
+        else
+        {
+            m_Right.SetActive(false);
+        }
+    }
+}
