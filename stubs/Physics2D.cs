@@ -2,92 +2,96 @@
 // with no forces or gravity.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Collider2D : Behaviour
 {
-    public class Collider2D : Behaviour
+}
+
+/// <summary>
+/// One unit square around its object's position.
+/// </summary>
+public class BoxCollider2D : Collider2D
+{
+}
+
+public class Rigidbody2D : Component
+{
+    public bool freezeRotation;
+}
+
+public struct RaycastHit2D
+{
+    public Collider2D collider;
+    public Transform transform => collider?.transform;
+}
+
+public static class Physics2D
+{
+    /// <summary>
+    /// Every collider whose box meets the circle, in the order their objects were made.
+    /// </summary>
+    public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
     {
+        var found = new List<Collider2D>();
+        foreach (Collider2D collider in Colliders(layerMask))
+        {
+            Vector2 centre = collider.transform.position;
+            float dx = Math.Max(Math.Abs(point.x - centre.x) - .5f, 0);
+            float dy = Math.Max(Math.Abs(point.y - centre.y) - .5f, 0);
+            if (dx * dx + dy * dy <= radius * radius)
+            {
+                found.Add(collider);
+            }
+        }
+        return found.ToArray();
     }
 
     /// <summary>
-    /// One unit square around its object's position.
+    /// The nearest collider that the ray meets within the distance; a hit with no collider when none.
     /// </summary>
-    public class BoxCollider2D : Collider2D
+    public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
     {
+        var hit = new RaycastHit2D();
+        foreach (Collider2D collider in Colliders(layerMask))
+        {
+            Vector2 centre = collider.transform.position;
+            float near = 0;
+            float far = distance;
+            if (Enter(origin.x, direction.x, centre.x, ref near, ref far) && Enter(origin.y, direction.y, centre.y, ref near, ref far))
+            {
+                hit.collider = collider;
+                distance = near;
+            }
+        }
+        return hit;
     }
 
-    public class Rigidbody2D : Component
+    // Narrows [near, far] to where the ray is inside the box along one axis.
+    private static bool Enter(float origin, float direction, float centre, ref float near, ref float far)
     {
-        public bool freezeRotation;
+        if (direction == 0)
+        {
+            return Math.Abs(origin - centre) <= .5f;
+        }
+        float a = (centre - .5f - origin) / direction;
+        float b = (centre + .5f - origin) / direction;
+        near = Math.Max(near, Math.Min(a, b));
+        far = Math.Min(far, Math.Max(a, b));
+        return near <= far;
     }
 
-    public struct RaycastHit2D
+    private static List<Collider2D> Colliders(int layerMask)
     {
-        public Collider2D collider;
-        public Transform transform => collider?.transform;
-    }
-
-    public static class Physics2D
-    {
-        /// <summary>
-        /// Every collider whose box meets the circle, in the order their objects were made.
-        /// </summary>
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
+        var colliders = new List<Collider2D>();
+        foreach (GameObject gameObject in Engine.objects)
         {
-            var found = new List<Collider2D>();
-            foreach (Collider2D collider in Colliders(layerMask))
+            if ((layerMask & 1 << gameObject.layer) != 0 && gameObject.activeInHierarchy && gameObject.GetComponent<Collider2D>() is Collider2D collider)
             {
-                Vector2 centre = collider.transform.position;
-                float dx = Math.Max(Math.Abs(point.x - centre.x) - .5f, 0);
-                float dy = Math.Max(Math.Abs(point.y - centre.y) - .5f, 0);
-                if (dx * dx + dy * dy <= radius * radius)
-                {
-                    found.Add(collider);
-                }
+                colliders.Add(collider);
             }
-            return found.ToArray();
         }
-
-        /// <summary>
-        /// The nearest collider that the ray meets within the distance; a hit with no collider when none.
-        /// </summary>
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            var hit = new RaycastHit2D();
-            foreach (Collider2D collider in Colliders(layerMask))
-            {
-                Vector2 centre = collider.transform.position;
-                float near = 0;
-                float far = distance;
-                if (Enter(origin.x, direction.x, centre.x, ref near, ref far) && Enter(origin.y, direction.y, centre.y, ref near, ref far))
-                {
-                    hit.collider = collider;
-                    distance = near;
-                }
-            }
-            return hit;
-        }
-
-        // Narrows [near, far] to where the ray is inside the box along one axis.
-        private static bool Enter(float origin, float direction, float centre, ref float near, ref float far)
-        {
-            if (direction == 0)
-            {
-                return Math.Abs(origin - centre) <= .5f;
-            }
-            float a = (centre - .5f - origin) / direction;
-            float b = (centre + .5f - origin) / direction;
-            near = Math.Max(near, Math.Min(a, b));
-            far = Math.Min(far, Math.Max(a, b));
-            return near <= far;
-        }
-
-        private static IEnumerable<Collider2D> Colliders(int layerMask) =>
-            from gameObject in Engine.objects
-            where (layerMask & 1 << gameObject.layer) != 0 && gameObject.activeInHierarchy
-            let collider = gameObject.GetComponent<Collider2D>()
-            where collider != null
-            select collider;
+        return colliders;
     }
 }
