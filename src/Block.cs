@@ -42,30 +42,24 @@ public class Block : MonoBehaviour
         }
 
         collides = Physics2D.OverlapCircleAll(m_LeftDetection.transform.position, m_Radius, m_BlockLayer);
-        // Each hit overwrites isLeft, so the last collider found decides; with no hits the
-        // previous value stays.
+        // Any other block at the side sets the flag while the top is clear; the block's own collider
+        // is passed over.
+        isLeft = false;
         for (int i = 0; i < collides.Length; i++)
         {
             if (collides[i].gameObject != gameObject && isTop)
             {
                 isLeft = true;
             }
-            else
-            {
-                isLeft = false;
-            }
         }
 
         collides = Physics2D.OverlapCircleAll(m_RightDetection.transform.position, m_Radius, m_BlockLayer);
+        isRight = false;
         for (int i = 0; i < collides.Length; i++)
         {
             if (collides[i].gameObject != gameObject && isTop)
             {
                 isRight = true;
-            }
-            else
-            {
-                isRight = false;
             }
         }
     }
