@@ -64,19 +64,13 @@ public class Object
 
     public static void Destroy(Object obj)
     {
-        // Taken out of the scene at once; it and its children are no longer found or updated.
         var gameObject = (GameObject)obj;
-        gameObject.transform.parent = null;
-        Remove(gameObject);
-    }
-
-    private static void Remove(GameObject gameObject)
-    {
         Engine.objects.Remove(gameObject);
-        foreach (Transform child in gameObject.transform.children)
+        foreach (Transform child in gameObject.transform.children.ToArray())
         {
-            Remove(child.gameObject);
+            Destroy(child.gameObject);
         }
+        gameObject.transform.parent = null;
     }
 }
 
@@ -96,15 +90,9 @@ public class GameObject : Object
     public Transform transform { get; }
     public bool activeSelf { get; private set; } = true;
 
-    /// <summary>
-    /// An object is active only when it and all its parents are.
-    /// </summary>
     public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-    public void SetActive(bool value)
-    {
-        activeSelf = value;
-    }
+    public void SetActive(bool value) => activeSelf = value;
 
     public T AddComponent<T>() where T : Component, new()
     {
@@ -136,9 +124,7 @@ public class MonoBehaviour : Behaviour
     internal int stage;
 }
 
-/// <summary>
-/// Position only: nothing here rotates or scales. Setting the parent keeps the local position.
-/// </summary>
+// Position only: nothing here rotates or scales. Setting the parent keeps the local position.
 public class Transform : Component
 {
     public Vector3 localPosition;
@@ -164,16 +150,11 @@ public class Transform : Component
 
     public Transform Find(string name) => children.Find(child => child.gameObject.name == name);
 
-    public void Translate(Vector3 translation)
-    {
-        position += translation;
-    }
+    public void Translate(Vector3 translation) => position += translation;
 }
 
-/// <summary>
-/// The host's side of the stand-in: the scene's objects in the order they were made, and one frame
-/// of Unity's player loop.
-/// </summary>
+// The host's side of the stand-in: the scene's objects in the order they were made, and one frame of
+// Unity's player loop.
 public static class Engine
 {
     public static readonly List<GameObject> objects = new List<GameObject>();
@@ -188,10 +169,8 @@ public static class Engine
         Input.Clear();
     }
 
-    /// <summary>
-    /// Calls the message on the active behaviours at the stage: Awake once when its object is first
-    /// active, then Start once while enabled, before FixedUpdate and Update.
-    /// </summary>
+    // Calls the message on the active behaviours at the stage: Awake once when its object is first
+    // active, then Start once while enabled, before FixedUpdate and Update.
     internal static void Send(string message, int stage)
     {
         foreach (GameObject gameObject in objects.ToArray())
@@ -207,8 +186,5 @@ public static class Engine
         }
     }
 
-    private static void Call(MonoBehaviour behaviour, string method)
-    {
-        behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
-    }
+    private static void Call(MonoBehaviour behaviour, string method) => behaviour.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
 }

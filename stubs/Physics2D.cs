@@ -9,9 +9,6 @@ public class Collider2D : Behaviour
 {
 }
 
-/// <summary>
-/// One unit square around its object's position.
-/// </summary>
 public class BoxCollider2D : Collider2D
 {
 }
@@ -29,28 +26,14 @@ public struct RaycastHit2D
 
 public static class Physics2D
 {
-    /// <summary>
-    /// Every collider whose box meets the circle, in the order their objects were made.
-    /// </summary>
-    public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
+    public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) => Colliders(layerMask).FindAll(collider =>
     {
-        var found = new List<Collider2D>();
-        foreach (Collider2D collider in Colliders(layerMask))
-        {
-            Vector2 centre = collider.transform.position;
-            float dx = Math.Max(Math.Abs(point.x - centre.x) - .5f, 0);
-            float dy = Math.Max(Math.Abs(point.y - centre.y) - .5f, 0);
-            if (dx * dx + dy * dy <= radius * radius)
-            {
-                found.Add(collider);
-            }
-        }
-        return found.ToArray();
-    }
+        Vector2 centre = collider.transform.position;
+        float dx = Math.Max(Math.Abs(point.x - centre.x) - .5f, 0);
+        float dy = Math.Max(Math.Abs(point.y - centre.y) - .5f, 0);
+        return dx * dx + dy * dy <= radius * radius;
+    }).ToArray();
 
-    /// <summary>
-    /// The nearest collider that the ray meets within the distance; a hit with no collider when none.
-    /// </summary>
     public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
     {
         var hit = new RaycastHit2D();
@@ -82,16 +65,6 @@ public static class Physics2D
         return near <= far;
     }
 
-    private static List<Collider2D> Colliders(int layerMask)
-    {
-        var colliders = new List<Collider2D>();
-        foreach (GameObject gameObject in Engine.objects)
-        {
-            if ((layerMask & 1 << gameObject.layer) != 0 && gameObject.activeInHierarchy && gameObject.GetComponent<Collider2D>() is Collider2D collider)
-            {
-                colliders.Add(collider);
-            }
-        }
-        return colliders;
-    }
+    private static List<Collider2D> Colliders(int layerMask) =>
+        Engine.objects.FindAll(o => (layerMask & 1 << o.layer) != 0 && o.activeInHierarchy && o.GetComponent<Collider2D>() != null).ConvertAll(o => o.GetComponent<Collider2D>());
 }

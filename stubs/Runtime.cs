@@ -4,29 +4,18 @@ using System;
 
 namespace UnityEngine;
 
-public struct Vector3
+public record struct Vector3(float x, float y, float z)
 {
-    public float x, y, z;
-
-    public Vector3(float x, float y, float z)
-    {
-        this.x = x;
-        this.y = y;
-        this.z = z;
-    }
-
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static implicit operator Vector2(Vector3 v) => new Vector2 { x = v.x, y = v.y };
+    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 }
 
-public struct Vector2
+public record struct Vector2(float x, float y)
 {
-    public float x, y;
-
-    public static Vector2 up => new Vector2 { y = 1 };
-    public static Vector2 operator -(Vector2 a) => new Vector2 { x = -a.x, y = -a.y };
+    public static Vector2 up => new Vector2(0, 1);
+    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 }
 
 public struct Quaternion
@@ -56,9 +45,6 @@ public static class Mathf
 
 public static class Time
 {
-    /// <summary>
-    /// Every frame is one fixed step.
-    /// </summary>
     public static float deltaTime => .02f;
 }
 
@@ -71,23 +57,14 @@ public static class Random
 
 public static class Debug
 {
-    public static void LogError(object message)
-    {
-        Console.Error.WriteLine(message);
-    }
+    public static void LogError(object message) => Console.Error.WriteLine(message);
 }
 
 public static class Application
 {
-    /// <summary>
-    /// Cleared by Quit; the host stops when it is.
-    /// </summary>
     public static bool isPlaying = true;
 
-    public static void Quit()
-    {
-        isPlaying = false;
-    }
+    public static void Quit() => isPlaying = false;
 }
 
 public enum KeyCode
@@ -96,9 +73,7 @@ public enum KeyCode
     Tab
 }
 
-/// <summary>
-/// The host sets the pointer, and a key or the left button pressed for the next frame only.
-/// </summary>
+// The host sets the pointer, and a key or the left button pressed for the next frame only.
 public static class Input
 {
     public static Vector3 mousePosition;
@@ -115,15 +90,7 @@ public static class Input
     }
 }
 
-public static class Screen
-{
-    public static int width => 800;
-    public static int height => 450;
-}
-
-/// <summary>
-/// A plain orthographic view: the screen shows 16 by 9 units around the camera.
-/// </summary>
+// A plain orthographic view: a screen of 800 by 450 pixels shows 16 by 9 units around the camera.
 public class Camera : Behaviour
 {
     public float orthographicSize = 4.5f;
@@ -132,7 +99,7 @@ public class Camera : Behaviour
 
     public Vector3 ScreenToWorldPoint(Vector3 position)
     {
-        float unit = 2 * orthographicSize / Screen.height;
-        return transform.position + new Vector3((position.x - Screen.width / 2f) * unit, (position.y - Screen.height / 2f) * unit, position.z);
+        float unit = orthographicSize / 225;
+        return transform.position + new Vector3((position.x - 400) * unit, (position.y - 225) * unit, position.z);
     }
 }

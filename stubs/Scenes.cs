@@ -11,15 +11,9 @@ namespace UnityEngine.Events
     {
         private UnityAction m_Calls;
 
-        public void AddListener(UnityAction call)
-        {
-            m_Calls += call;
-        }
+        public void AddListener(UnityAction call) => m_Calls += call;
 
-        public void Invoke()
-        {
-            m_Calls?.Invoke();
-        }
+        public void Invoke() => m_Calls?.Invoke();
     }
 }
 
@@ -38,36 +32,21 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex;
-        public string name;
-    }
+    public record struct Scene(int buildIndex, string name);
 
     public static class SceneManager
     {
-        /// <summary>
-        /// The scenes by build index, each with what builds its objects.
-        /// </summary>
+        // The scenes by build index, each with what builds its objects.
         public static readonly List<(string name, Action build)> buildList = new List<(string name, Action build)>();
 
-        private static Scene s_Active = new Scene { buildIndex = -1 };
+        private static Scene s_Active = new Scene(-1, null);
         private static int s_Pending = -1;
 
         public static Scene GetActiveScene() => s_Active;
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(buildList.FindIndex(scene => scene.name == sceneName));
-        }
+        public static void LoadScene(string sceneName) => LoadScene(buildList.FindIndex(scene => scene.name == sceneName));
 
-        /// <summary>
-        /// The scene is swapped between frames.
-        /// </summary>
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            s_Pending = sceneBuildIndex;
-        }
+        public static void LoadScene(int sceneBuildIndex) => s_Pending = sceneBuildIndex;
 
         internal static void LoadPending()
         {
@@ -76,7 +55,7 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             Engine.objects.Clear();
-            s_Active = new Scene { buildIndex = s_Pending, name = buildList[s_Pending].name };
+            s_Active = new Scene(s_Pending, buildList[s_Pending].name);
             s_Pending = -1;
             buildList[s_Active.buildIndex].build();
         }
