@@ -5,10 +5,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-/// <summary>
-/// Plays Unity's part: loads the scenes, runs the frames, takes one typed command a line and prints what
-/// a player would see.
-/// </summary>
+// Plays Unity's part: loads the scenes, runs the frames, takes one typed command a line and prints what
+// a player would see.
 public static class Program
 {
     private const string Usage = "commands: click NAME | key Tab | mouse X Y | press | wait S\n";
@@ -37,9 +35,6 @@ public static class Program
         return View();
     }
 
-    /// <summary>
-    /// Runs one typed command and at least one frame, then returns the view.
-    /// </summary>
     public static string Command(string line)
     {
         string[] words = line.Trim().Split(' ', 2);

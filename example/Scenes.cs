@@ -1,12 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Builds each scene's objects, components and Inspector values in code, as Unity would load them from
-/// the scene files. Nothing is drawn.
-/// </summary>
+// Builds each scene's objects, components and Inspector values in code, as Unity would load them from
+// the scene files. Nothing is drawn.
 public static class Scenes
 {
     public static GameObject car;
@@ -49,11 +48,7 @@ public static class Scenes
         Transform prefabs = Make("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
         GameObject grayBlock = AddBlock(prefabs, "Gray Block", 0, 0);
-        var sections = new List<Transform>();
-        foreach ((string name, int endY, string rows) in s_Sections)
-        {
-            sections.Add(AddSection(prefabs, name, endY, rows));
-        }
+        List<Transform> sections = s_Sections.Select(section => AddSection(prefabs, section.name, section.endY, section.rows)).ToList();
         Transform start = AddSection(null, "Start Section", 0, ".....|.....|RRRRR|RRRRR|.....");
 
         car = Make("Car", null, 1, 1, 9);
