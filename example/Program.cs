@@ -97,7 +97,6 @@ public static class Program
         view.Append($"car at {car.x:0.##}, {car.y:0.##}\n{tool.name} at {tool.transform.position.x:0.##}, {tool.transform.position.y:0.##}\n");
         // One cell a unit over the camera's 16 by 9 units: C the car, R red, G gray, < and > side pieces.
         (int left, int top) = Cell(Camera.main.transform.position + new Vector3(-8, 4, 0));
-        view.Append($"x = {left} to {left + 15}\n");
         for (int y = top; y > top - 9; y--)
         {
             for (int x = left; x < left + 16; x++)
