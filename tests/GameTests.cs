@@ -10,6 +10,7 @@ public class GameTests
 {
     private static string Timer => Find("Stop Time").GetComponent<UnityEngine.UI.Text>().text;
     private static Vector3 Car => Scenes.car.transform.position;
+    private static System.Collections.Generic.List<GameObject> Clones => Engine.objects.FindAll(o => o.name.EndsWith("(Clone)"));
 
     private static GameObject Find(string name) => Engine.objects.Find(o => o.name == name);
 
@@ -44,7 +45,7 @@ public class GameTests
     private static void Lay(params string[] sections)
     {
         Load("Game");
-        Engine.objects.FindAll(o => o.name.EndsWith("(Clone)")).ForEach(UnityEngine.Object.Destroy);
+        Clones.ForEach(UnityEngine.Object.Destroy);
         Transform end = Find("Start Section").transform.Find("EndPosition");
         foreach (string name in sections)
         {
@@ -84,7 +85,7 @@ public class GameTests
     public void EachLoadOfTheGameChainsThirtyRandomSections()
     {
         Load("Game");
-        var sections = Engine.objects.FindAll(o => o.name.EndsWith("(Clone)"));
+        var sections = Clones;
         Assert.Equal(30, sections.Count);
         Assert.True(sections.Exists(s => s.name != sections[0].name));
         Transform end = Find("Start Section").transform.Find("EndPosition");
@@ -129,7 +130,7 @@ public class GameTests
         Assert.Same(car, Scenes.car);
         Assert.DoesNotContain("Restart", Command("click Restart"));
         Assert.NotSame(car, Scenes.car);
-        Assert.Equal(30, Engine.objects.FindAll(o => o.name.EndsWith("(Clone)")).Count);
+        Assert.Equal(30, Clones.Count);
 
         Lay("Gap");
         Command("wait 11");
